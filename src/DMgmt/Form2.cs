@@ -463,7 +463,7 @@ namespace BatteryStatus
         {
             int shortestTimeout = 1000;
 
-            RegistryKey registry = Registry.LocalMachine.OpenSubKey(@"\SYSTEM\CurrentControlSet\Control\Power");
+            RegistryKey registry = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Power");
 
             object BattTimeoutValue = registry.GetValue("BattPowerOff");
             object ExtTimeoutValue = registry.GetValue("ExtPowerOff");
@@ -597,7 +597,7 @@ namespace BatteryStatus
                         _PhoneAvgCurr = ((_PhoneAvgCurr * _ElapsedTimePhone) + (_currentStatus.BatteryCurrent * _ElapsedTime1)) / (_ElapsedTimePhone + _ElapsedTime1);
                         _ElapsedTimePhone += _ElapsedTime1;
                         _AvgVoltage = (_AvgVoltage * (_ElapsedTimeData + _ElapsedTimePhone) + ((_currentStatus.BatteryVoltage / 1000) * _ElapsedTime1)) / (_ElapsedTimeData + _ElapsedTimePhone + _ElapsedTime1);
-                        _AvgTempData = (_AvgTempData * (_ElapsedTimeData + _ElapsedTimePhone) + ((_currentStatus.BatteryTemperature / 100) * _ElapsedTime1)) / (_ElapsedTimeData + _ElapsedTimePhone + _ElapsedTime1);
+                        _AvgTempPhone = (_AvgTempPhone * (_ElapsedTimeData + _ElapsedTimePhone) + ((_currentStatus.BatteryTemperature / 100) * _ElapsedTime1)) / (_ElapsedTimeData + _ElapsedTimePhone + _ElapsedTime1);
                         if (_AvgSignal > 0)
                             _AvgSignal = ((_AvgSignal *(_ElapsedTimeData + _ElapsedTimePhone)) + (_Signal * _ElapsedTime1)) / (_ElapsedTimeData + _ElapsedTimePhone + _ElapsedTime1);
                         else
