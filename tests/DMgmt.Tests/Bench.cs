@@ -112,6 +112,12 @@ namespace DMgmt.Tests
             Field<Button>(form, "btnStart").PerformClick();
         }
 
+        // The downloaded file, once all of the served file stands in it.
+        public static bool Whole(string file)
+        {
+            return File.Exists(file) && new FileInfo(file).Length == Server.Content.Length;
+        }
+
         // Runs the benchmark through its data segment and both calls, then answers the save dialog with fileName and button.
         public static void RunToReport(Form2 form, string fileName, string button)
         {
@@ -121,28 +127,29 @@ namespace DMgmt.Tests
             Pump(1500);
             Tick(form, "PhonecallTimer");
             Pump(1500);
-            Answer(button, fileName);
-            Answer("OK", null);  // the prompt to replace a file that exists
+            Field<SaveFileDialog>(form, "ReportSaveDialog").InitialDirectory = Path.GetTempPath();  // Mono's remembered folder may be gone
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+            user.Interval = 300;
+            user.Tick += delegate { Answer(fileName, button); };
+            user.Enabled = true;
             Tick(form, "PhonecallTimer");
+            user.Dispose();
         }
 
-        // Presses button in the next window on this thread that shows it, after typing fileName into its file name box.
-        static void Answer(string button, string fileName)
+        // As a user: OK to what the save dialog asks (to replace a file that exists), else types fileName into it and presses button.
+        // Each press comes after this tick, which a prompt that the press opens would otherwise hold up.
+        static void Answer(string fileName, string button)
         {
-            System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer();
-            watch.Interval = 300;
-            watch.Tick += delegate
+            List<Form> shown = Application.OpenForms.Cast<Form>().Where(open => open.Modal).ToList();
+            Form asking = shown.FirstOrDefault(open => Find(open, "OK") != null);
+            Form dialog = shown.FirstOrDefault(open => Find(open, button) != null);
+            if (asking != null)
+                asking.BeginInvoke((Action)Find(asking, "OK").PerformClick);
+            else if (dialog != null)
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(open => open.Modal && Find(open, button) != null);
-                if (dialog != null)
-                {
-                    watch.Dispose();
-                    if (fileName != null)
-                        dialog.Controls.OfType<ComboBox>().Single(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
-                    Find(dialog, button).PerformClick();
-                }
-            };
-            watch.Enabled = true;
+                dialog.Controls.OfType<ComboBox>().Single(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                dialog.BeginInvoke((Action)Find(dialog, button).PerformClick);
+            }
         }
 
         static Button Find(Form dialog, string button)

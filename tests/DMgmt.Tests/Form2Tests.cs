@@ -50,7 +50,7 @@ namespace DMgmt.Tests
                 string url = Bench.Server.Url("data");
                 string file = "/" + Path.GetFileName(url);
                 Bench.Start(form, url);
-                Assert.True(Bench.WaitFor(() => File.Exists(file) && new FileInfo(file).Length == Bench.Server.Content.Length, 10000));
+                Assert.True(Bench.WaitFor(() => Bench.Whole(file), 10000));
                 Assert.Equal(Bench.Server.Content, File.ReadAllBytes(file));
                 Bench.WaitFor(() => Number(Bench.Shown(form, "dPowerMAH")) > 0, 5000);
 
@@ -90,7 +90,7 @@ namespace DMgmt.Tests
                 Bench.Field<TextBox>(form, "txtKANum").Text = "4321";
                 Bench.Field<TextBox>(form, "txtKeepAlive").Text = "1";
                 Bench.Start(form, url);
-                Assert.True(Bench.WaitFor(() => File.Exists(file) && new FileInfo(file).Length == Bench.Server.Content.Length, 10000));
+                Assert.True(Bench.WaitFor(() => Bench.Whole(file), 10000));
 
                 Bench.Tick(form, "dnldTimer");
                 Assert.False(File.Exists(file));
