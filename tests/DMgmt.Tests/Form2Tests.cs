@@ -58,7 +58,7 @@ namespace DMgmt.Tests
                 Assert.Equal("300.0 mA", Bench.Shown(form, "dAvgCurr"));
                 float mah = Number(Bench.Shown(form, "dPowerMAH"));
                 Assert.InRange(mah, 0.08f, 0.5f);  // 300 mA for one to six seconds
-                Assert.InRange(Number(Bench.Shown(form, "dTotPowerW")), mah * 4 - 0.02f, mah * 4 + 0.02f);
+                Assert.InRange(Number(Bench.Shown(form, "dTotPowerW")), mah * 4 - 0.025f, mah * 4 + 0.025f);  // both shown rounded
                 Assert.Equal("35.00 C", Bench.Shown(form, "dBattPeak"));
                 Assert.Equal("35.00 C", Bench.Shown(form, "dAvgTemp"));
                 Assert.False(Bench.Field<MenuItem>(form, "menuItem1").Enabled);
