@@ -88,6 +88,7 @@ namespace BatteryStatus
         bool haveAppHandle = false;
         IntPtr appHandle = IntPtr.Zero;
         IntPtr callHandle = IntPtr.Zero;
+        TapiFunctions.lineCallbackFunc callback;  // held while TAPI may call it
         int VoiceLineId = -1;
 
         IntPtr _hPReq = IntPtr.Zero;
@@ -278,7 +279,7 @@ namespace BatteryStatus
  
             if (_ReportPath != "")
             {
-                if (!File.Exists(_ReportPath))
+                if (ReportSaveDialog.OverwritePrompt || !File.Exists(_ReportPath))  // the dialog has had the user confirm replacing it
                 {
                     // Create a file to write to.
                     FileStream fs = File.Create(_ReportPath);
@@ -717,7 +718,7 @@ namespace BatteryStatus
 
         private void initPhone()
         {
-            TapiFunctions.lineCallbackFunc callback = new TapiFunctions.lineCallbackFunc(linecallback);
+            callback = new TapiFunctions.lineCallbackFunc(linecallback);
 
             int newNumDevs;
             int rc = TapiFunctions.lineInitialize(out appHandle, TapiFunctions.GetModuleHandle(0),

@@ -128,7 +128,7 @@ namespace DMgmt.Tests
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
-        public void ReportDialog_CancelledOrFileThere_WritesNothingAndKeepsCloseDisabled(bool cancel)
+        public void ReportDialog_CancelledWritesNothing_ReplacedFileGetsReportAndEnablesClose(bool cancel)
         {
             Bench.WriteState(Readings);
             string report = Path.Combine(Path.GetTempPath(), "report-" + Guid.NewGuid() + ".txt");
@@ -139,8 +139,8 @@ namespace DMgmt.Tests
                 Bench.RunToReport(form, report, cancel ? "Cancel" : "Save");
                 Assert.Equal(!cancel, File.Exists(report));
                 if (!cancel)
-                    Assert.Equal("an earlier report", File.ReadAllText(report));
-                Assert.False(Bench.Field<MenuItem>(form, "menuItem1").Enabled);
+                    Assert.Equal("BattLog Power Usage Benchmark", File.ReadLines(report).First());
+                Assert.Equal(!cancel, Bench.Field<MenuItem>(form, "menuItem1").Enabled);
             });
             File.Delete(report);
         }
