@@ -504,8 +504,6 @@ namespace BatteryStatus
         {
             string nch = txtKANum.Text;
             nch = nch + "\0";
-            char[] ptrch;
-            ptrch = nch.ToCharArray();
             TapiFunctions.lineGenerateDigits(callHandle, 2, nch, 0);
 
 
